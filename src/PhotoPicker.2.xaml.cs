@@ -41,6 +41,8 @@ namespace Quararel.Xamarin.Controls
     {
       if (this.Resources != null && this.Resources.TryGetValue(key, out var localValue))
         return (Style)localValue;
+      if (Children.Count > 0 && Children[0].Resources.TryGetValue(key, out var gridValue))
+        return (Style)gridValue;
       if (Application.Current?.Resources != null && Application.Current.Resources.TryGetValue(key, out var appValue))
         return (Style)appValue;
       return null;
