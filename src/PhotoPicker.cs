@@ -10,9 +10,9 @@ namespace Quararel.Xamarin.Controls
 {
     public partial class PhotoPicker
     {
-        public static readonly BindableProperty PhotoSelectedCommandProperty = BindableProperty.Create(nameof(PhotoSelectedCommand), typeof(ICommand), typeof(PhotoPicker));
         private bool isMultiPhoto, isBusy;
         private ImageSource imageSource;
+        private ICommand photoSelectedCommand;
 
         public PhotoPicker()
         {
@@ -28,7 +28,7 @@ namespace Quararel.Xamarin.Controls
 
         public bool IsBusy { get => isBusy; set { isBusy = value; OnPropertyChanged(nameof(IsBusy)); } }
 
-        public ICommand PhotoSelectedCommand { get => (ICommand)GetValue(PhotoSelectedCommandProperty); set => SetValue(PhotoSelectedCommandProperty, value); }
+        public ICommand PhotoSelectedCommand { get => photoSelectedCommand; set { photoSelectedCommand = value; OnPropertyChanged(nameof(PhotoSelectedCommand)); } }
 
         public bool ShowSingleImage => !IsMultiPhoto;
         public bool ShowMultipleImages => IsMultiPhoto;

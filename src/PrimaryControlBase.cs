@@ -4,8 +4,7 @@ namespace Quararel.Xamarin.Controls
 {
     public abstract class PrimaryControlBase : Grid
     {
-        private string headerText;
-        private string errorMessage;
+        private string headerText, errorMessage;
 
         public string HeaderText { get => headerText; set { headerText = value; OnPropertyChanged(nameof(HeaderText)); OnPropertyChanged(nameof(IsHeaderVisible)); } }
 

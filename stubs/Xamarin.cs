@@ -1,5 +1,5 @@
-// Stand-ins for Xamarin.Forms (host and renderer: bindings, templates and commands work, nothing is drawn), Xamarin.Essentials
-// (each pick takes the next file listed in MEDIAPICKER_PHOTOS, or none) and Xamarin.CommunityToolkit, which no registry serves.
+// Stand-ins for Xamarin.Forms (bindings, templates and commands work; nothing is drawn), Xamarin.Essentials (each pick
+// takes the next file listed in MEDIAPICKER_PHOTOS, or none) and Xamarin.CommunityToolkit, which no registry serves.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -19,9 +19,6 @@ namespace Xamarin.Forms
     {
         internal string Name;
         internal object Default;
-
-        public static BindableProperty Create(string propertyName, Type returnType, Type declaringType, object defaultValue = null) =>
-            new BindableProperty { Name = propertyName, Default = defaultValue };
     }
 
     public abstract class BindableObject : INotifyPropertyChanged
@@ -67,10 +64,10 @@ namespace Xamarin.Forms
 
     public class View : BindableObject
     {
-        public static readonly BindableProperty IsVisibleProperty = BindableProperty.Create("IsVisible", null, null, true), TextProperty = Property("Text"),
+        public static readonly BindableProperty IsVisibleProperty = new BindableProperty { Name = "IsVisible", Default = true }, TextProperty = Property("Text"),
             SourceProperty = Property("Source"), IsRunningProperty = Property("IsRunning");
 
-        // Set only by styles, which are not applied.
+        // Set by styles alone, not applied.
         public static readonly BindableProperty HeightRequestProperty, WidthRequestProperty, MarginProperty, PaddingProperty, HorizontalOptionsProperty,
             VerticalOptionsProperty, BackgroundColorProperty, TextColorProperty, BorderColorProperty, FontSizeProperty, FontAttributesProperty, CornerRadiusProperty, BorderWidthProperty;
         public readonly IList<TapGestureRecognizer> GestureRecognizers = new List<TapGestureRecognizer>();
@@ -137,7 +134,6 @@ namespace Xamarin.Forms
     {
         public static readonly BindableProperty ItemsSourceProperty = BindableObject.Property("ItemsSource");
 
-        // Builds a view for each item, with the item as its BindingContext, again whenever the items change.
         public static void SetItemTemplate(Layout layout, DataTemplate template)
         {
             var items = (IEnumerable)layout.GetValue(ItemsSourceProperty);

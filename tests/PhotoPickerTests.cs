@@ -7,7 +7,6 @@ using Xunit;
 
 namespace Quararel.Xamarin.Tests
 {
-    // One class, as its tests share MEDIAPICKER_PHOTOS.
     public class PhotoPickerTests
     {
         private readonly PhotoPicker picker = new PhotoPicker { HeaderText = "Photos" };
@@ -26,7 +25,7 @@ namespace Quararel.Xamarin.Tests
         public void ShowsHeaderAndTranslatedButtonsWithIcons()
         {
             Assert.Equal("Photos: Camera Gallery", string.Join(" ", ((Label)Find(0, 0, 0)).Text, ((Label)Find(0, 0, 1, 0)).Text, ((Label)Find(0, 0, 2, 0)).Text));
-            Assert.True(Size(0, 0, 2, 1) > 0);
+            Assert.True(Size(0, 0, 2, 1) > 0 && Find(0, 0, 0).IsVisible);
             picker.HeaderText = null;
             Assert.False(Find(0, 0, 0).IsVisible);
         }
@@ -39,18 +38,19 @@ namespace Quararel.Xamarin.Tests
             Assert.Equal(3, Size(1));
         }
 
-        // Gallery photos become styled thumbnails, a cancel adds none; a tapped one goes to the caller's command, and its delete button removes it.
+        // The third pick is cancelled.
         [Fact]
         public void GalleryThumbnailsCanBeTappedAndDeleted()
         {
             object selected = null;
             picker.IsMultiPhoto = true;
-            picker.PhotoSelectedCommand = new Command(photo => selected = photo);
             Photos(4, 5);
             Tap(0, 0, 2);
             Tap(0, 0, 2);
             Tap(0, 0, 2);
+            picker.PhotoSelectedCommand = new Command(photo => selected = photo);
             Assert.Equal(5, Size(2, 1, 0));
+            Assert.True(Find(2).IsVisible);
             Assert.NotNull(Find(2, 1, 1).Style);
             Tap(2, 1, 0);
             Assert.Same(picker.ImageSources[1], selected);
@@ -68,6 +68,7 @@ namespace Quararel.Xamarin.Tests
             Tap(0, 0, 1);
             Assert.Equal("True False ", busy);
             Assert.StartsWith("Could not find file", ((Label)Find(4)).Text);
+            Assert.True(Find(4).IsVisible);
         }
     }
 }

@@ -1,8 +1,20 @@
 using System;
+using System.Globalization;
 using System.Reflection;
+using System.Resources;
 using Quararel.Xamarin.Helpers;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+
+namespace Quararel.Xamarin.Helpers
+{
+    public static class TranslationSource
+    {
+        private static readonly ResourceManager ResourceManager = new ResourceManager("Quararel.Xamarin.Resources.AppResources", typeof(TranslationSource).GetTypeInfo().Assembly);
+
+        public static string Translate(string key) => ResourceManager.GetString(key, CultureInfo.CurrentUICulture);
+    }
+}
 
 namespace Quararel.Xamarin.Extensions
 {
