@@ -1,5 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
+using System.IO;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using Xamarin.CommunityToolkit.ObjectModel;
@@ -48,8 +49,10 @@ namespace Quararel.Xamarin.Controls
                 var photo = await takePhoto();
                 if (photo != null)
                 {
-                    var stream = await photo.OpenReadAsync();
-                    var source = ImageSource.FromStream(() => stream);
+                    var stream = new MemoryStream();
+                    using (var file = await photo.OpenReadAsync())
+                        await file.CopyToAsync(stream);
+                    var source = ImageSource.FromStream(() => new MemoryStream(stream.ToArray()));
                     if (IsMultiPhoto)
                         ImageSources.Add(source);
                     else

@@ -1,5 +1,5 @@
-// Stand-ins for Xamarin.Forms (bindings, templates and commands work; nothing is drawn), Xamarin.Essentials (each pick
-// takes the next file listed in MEDIAPICKER_PHOTOS, or none) and Xamarin.CommunityToolkit, which no registry serves.
+// Stand-ins for Xamarin.Forms (nothing is drawn), Xamarin.Essentials (picks take the files in MEDIAPICKER_PHOTOS)
+// and Xamarin.CommunityToolkit, which no registry serves.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -211,7 +211,7 @@ namespace Xamarin.Essentials
         }
     }
 
-    public class FileResult { public string FullPath; public Task<Stream> OpenReadAsync() => Task.FromResult<Stream>(File.OpenRead(FullPath)); }
+    public class FileResult { public string FullPath; public Task<Stream> OpenReadAsync() => Task.FromResult<Stream>(new MemoryStream(File.ReadAllBytes(FullPath))); }
 }
 
 namespace Xamarin.CommunityToolkit.ObjectModel

@@ -16,7 +16,7 @@ namespace Quararel.Xamarin.Tests
 
         private void Tap(params int[] path) => Find(path).GestureRecognizers[0].SendTapped(null);
 
-        private long Size(params int[] path) => ((StreamImageSource)((Image)Find(path)).Source).Stream(default).Result.Length;
+        private int Size(params int[] path) => new StreamReader(((StreamImageSource)((Image)Find(path)).Source).Stream(default).Result).ReadToEnd().Length;
 
         private static void Photos(params int[] sizes) =>
             Environment.SetEnvironmentVariable("MEDIAPICKER_PHOTOS", string.Join(Path.PathSeparator, sizes.Select(size => { var path = Path.GetTempFileName(); File.WriteAllBytes(path, new byte[size]); return path; })));
@@ -35,7 +35,7 @@ namespace Quararel.Xamarin.Tests
         {
             Photos(3);
             Tap(0, 0, 1);
-            Assert.Equal(3, Size(1));
+            Assert.Equal(6, Size(1) + Size(1));
         }
 
         // The third pick is cancelled.
