@@ -7,5 +7,5 @@ var picker = new PhotoPicker { IsMultiPhoto = true };
 picker.UseCameraCommand.Execute(null);
 picker.UseGalleryCommand.Execute(null);
 foreach (StreamImageSource photo in picker.ImageSources)
-    Console.WriteLine(photo.Stream(default).Result.Length + " bytes");
+    Console.WriteLine(photo.Stream(default).Result.Length);
 Console.WriteLine(picker.ErrorMessage);

@@ -52,7 +52,8 @@ namespace Quararel.Xamarin.Controls
                     var stream = new MemoryStream();
                     using (var file = await photo.OpenReadAsync())
                         await file.CopyToAsync(stream);
-                    var source = ImageSource.FromStream(() => new MemoryStream(stream.ToArray()));
+                    var bytes = stream.ToArray();
+                    var source = ImageSource.FromStream(() => new MemoryStream(bytes));
                     if (IsMultiPhoto)
                         ImageSources.Add(source);
                     else
