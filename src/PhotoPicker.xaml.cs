@@ -4,7 +4,6 @@ using Quararel.Xamarin.Converters;
 using Quararel.Xamarin.Extensions;
 using Quararel.Xamarin.Helpers;
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
 
 namespace Quararel.Xamarin.Controls
 {
@@ -91,13 +90,13 @@ namespace Quararel.Xamarin.Controls
                 content.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
 
                 var label = new Label();
-                label.SetBinding(Label.TextProperty, ((IMarkupExtension<BindingBase>)new TranslateExtension { Text = textKey }).ProvideValue(null));
+                label.SetBinding(Label.TextProperty, new TranslateExtension { Text = textKey }.ProvideValue(null));
                 label.Style = (Style)Resources["PhotoPickerButtonLabelStyle"];
                 content.Children.Add(label);
 
                 var image = new Image();
                 Grid.SetColumn(image, 1);
-                image.Source = (ImageSource)((IMarkupExtension)new ImageResourceExtension { Source = imageResource }).ProvideValue(null);
+                image.Source = (ImageSource)new ImageResourceExtension { Source = imageResource }.ProvideValue(null);
                 image.Style = (Style)Resources["PhotoPickerButtonImageStyle"];
                 content.Children.Add(image);
 
